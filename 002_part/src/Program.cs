@@ -25,7 +25,7 @@ class Program
         XGraphics grafika = XGraphics.FromPdfPage(stranka);
         XPdfFontOptions opt = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
         // Create a font
-        XFont fontNoSpace = new XFont("Courier New", 10, XFontStyle.Regular, opt);
+        XFont fontNoSpace = new XFont("Courier New", 10, XFontStyleEx.Regular, opt);
         while (true)
         {
             s = reader.ReadLine();

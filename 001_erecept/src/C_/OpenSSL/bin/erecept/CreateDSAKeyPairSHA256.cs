@@ -61,7 +61,7 @@ public class CreateDSAKeyPair
         keyInfoUser.AddClause(new KeyInfoX509Data(subjecUser));
         KeyInfoX509Data userKeyInfoClause = new KeyInfoX509Data(subjecUser);
         X509IssuerSerial uX509IssuerSerial = default(X509IssuerSerial);
-        uX509IssuerSerial.IssuerName = subjecUser.IssuerName.ToString();
+        uX509IssuerSerial.IssuerName = subjecUser.IssuerName.Name;
         uX509IssuerSerial.SerialNumber = subjecUser.SerialNumber;
         userKeyInfoClause.AddIssuerSerial(uX509IssuerSerial.IssuerName, uX509IssuerSerial.SerialNumber);        
         keyInfoUser.AddClause(userKeyInfoClause);
