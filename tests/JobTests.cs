@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Xml;
@@ -45,5 +47,21 @@ public class JobTests
         var cert = new X509Certificate2(Path.Combine(Here, "data", "lekar.pfx"), "heslo");
         Assert.True(signed.CheckSignature(cert, true));
         Assert.Equal(cert.IssuerName.Name, doc.GetElementsByTagName("X509IssuerName", SignedXml.XmlDsigNamespaceUrl)[0].InnerText);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void PartWritesReportPagesWithLogoUnderLastLine(bool withLogo)
+    {
+        string folder = NewFolder();
+        File.WriteAllText(Path.Combine(folder, "sestava.txt"), "Sestava příjmů\n\f\nCelkem\x01030125,00\n");
+        if (withLogo) File.Copy(Path.Combine(Here, "data", "sestava.jpg"), Path.Combine(folder, "sestava.jpg"));
+
+        Run("part.exe", folder);
+
+        PdfDocument pdf = PdfReader.Open(Path.Combine(folder, "sestava.pdf"), PdfDocumentOpenMode.Import);
+        Assert.Equal(2, pdf.PageCount);
+        Assert.Equal(withLogo, pdf.Pages[1].Resources.Elements.ContainsKey("/XObject"));
     }
 }

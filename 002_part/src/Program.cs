@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using PdfSharp.Pdf;  
 using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 
 class Program
 {
@@ -24,6 +25,8 @@ class Program
         // Get an XGraphics object for drawing
         XGraphics grafika = XGraphics.FromPdfPage(stranka);
         XPdfFontOptions opt = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Default);
+        GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+        GlobalFontSettings.FallbackFontResolver = new LiberationFontResolver();
         // Create a font
         XFont fontNoSpace = new XFont("Courier New", 10, XFontStyleEx.Regular, opt);
         while (true)
