@@ -37,7 +37,6 @@ public class CreateDSAKeyPair
         signedXmlUser.SigningKey = cryptoUser;
       // Sign with SHA256    
         signedXmlUser.SignedInfo.SignatureMethod = "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256"; 
-        signedXmlUser.SignedInfo.SignatureMethod = "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256"; 
      // Set up the SignedXml.SignedInfo.CanonicalizationMethod property (http://www.w3.org/2001/10/xml-exc-c14n#WithComments) 
         signedXmlUser.SignedInfo.CanonicalizationMethod = SignedXml.XmlDsigExcC14NWithCommentsTransformUrl; 
      // Create a reference to be signed.
@@ -60,10 +59,7 @@ public class CreateDSAKeyPair
      // we have the X509 object       
         keyInfoUser.AddClause(new KeyInfoX509Data(subjecUser));
         KeyInfoX509Data userKeyInfoClause = new KeyInfoX509Data(subjecUser);
-        X509IssuerSerial uX509IssuerSerial = default(X509IssuerSerial);
-        uX509IssuerSerial.IssuerName = subjecUser.IssuerName.Name;
-        uX509IssuerSerial.SerialNumber = subjecUser.SerialNumber;
-        userKeyInfoClause.AddIssuerSerial(uX509IssuerSerial.IssuerName, uX509IssuerSerial.SerialNumber);        
+        userKeyInfoClause.AddIssuerSerial(subjecUser.IssuerName.Name, subjecUser.SerialNumber);        
         keyInfoUser.AddClause(userKeyInfoClause);
         
      // Add the KeyInfo object to the SignedXml object.
