@@ -10,7 +10,7 @@ class Program
     {
         string s = null;
         TextReader reader = new StreamReader("sestava.txt");
-        int a = 20, odskok = 12, idred;
+        int y = 20, odskok = 12, idred;
         string hh = "", pp = "";
 
         string stransestava = "" + (char)12, oddelovac = "" + (char)1;
@@ -37,7 +37,7 @@ class Program
             {
                 stranka = dokument.AddPage();
                 grafika = XGraphics.FromPdfPage(stranka);
-                a = 0;
+                y = 0;
             }
 
             hh = s;
@@ -48,21 +48,21 @@ class Program
                 hh = s.Substring(0, idred);
                 pp = s.Substring(idred + 1);
             }
-            grafika.DrawString(hh, fontNoSpace, XBrushes.Black, 20, a);
+            grafika.DrawString(hh, fontNoSpace, XBrushes.Black, 20, y);
 
             if (pp.Length > 0)
             {
                 idred = VAL(pp, 0, 3) * 7 + 10;
                 pp = pp.Substring(3);
-                grafika.DrawString(pp, fontNoSpace, XBrushes.Black, idred, a);
+                grafika.DrawString(pp, fontNoSpace, XBrushes.Black, idred, y);
             }
-            a += odskok;
+            y += odskok;
         }
 
         if (File.Exists("sestava.jpg"))
         {
             XImage logo = XImage.FromFile("sestava.jpg");
-            grafika.DrawImage(logo, 30, a + 2 * odskok, 300, 50);
+            grafika.DrawImage(logo, 30, y + 2 * odskok, 300, 50);
         }
         // Save the document
         String nazev = "sestava.pdf";
